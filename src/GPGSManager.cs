@@ -20,10 +20,15 @@ public class GPGSManager : MonoBehaviour
 	// Start is called before the first frame update
 	void Start ( )
 	{
-
+		PlayGamesPlatform.InitializeInstance (new PlayGamesClientConfiguration.Builder ( ).Build ( ));
+		PlayGamesPlatform.Activate ( );
+		LogIn ( );
 	}
 	void LogIn ( )
 	{
+		Social.localUser.Authenticate ((bool success) => {
+			Debug.Log ("Login " + success);
+		});
 	}
 	public void ShowLeaderboard ( )
 	{
