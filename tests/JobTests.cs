@@ -203,6 +203,7 @@ public class JobTests
 		Play ("", "wait 6");
 		Assert.Equal (PlayerCarStatus.Sit, Rider.passengerCarStatus);
 		Assert.True (GameControl.canOpenDoor);
+		Assert.Empty (Social.achievements);
 		More ("Car.velocity 0,0,8", "wait 1", "Car.velocity 0,0,0");
 		Assert.Equal (8, Rider.transform.position.z, 1);
 		More ("Passenger.getOut true", "wait 3");
