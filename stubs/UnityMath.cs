@@ -75,7 +75,7 @@ namespace UnityEngine
 			if ( angle <= maxDegreesDelta )
 				return to;
 			// Along the shorter arc, the fraction maxDegreesDelta / angle of the way.
-			float sign = MathF.Sign (dot), arc = MathF.Acos (MathF.Abs (dot)), t = maxDegreesDelta / angle;
+			float sign = dot < 0 ? -1 : 1, arc = MathF.Acos (MathF.Abs (dot)), t = maxDegreesDelta / angle;
 			float a = MathF.Sin (( 1 - t ) * arc) / MathF.Sin (arc), b = sign * MathF.Sin (t * arc) / MathF.Sin (arc);
 			return new Quaternion (a * from.x + b * to.x, a * from.y + b * to.y, a * from.z + b * to.z, a * from.w + b * to.w);
 		}
