@@ -29,8 +29,7 @@ namespace UnityEngine
 			else if ( o ) o.Kill ( );
 		}
 		internal virtual void Kill ( ) => destroyed = true;
-		public static T FindObjectOfType<T> ( ) where T : Component =>
-			Host.objects.Where (g => g.activeInHierarchy).SelectMany (g => g.components).OfType<T> ( ).FirstOrDefault ( );
+		public static T FindObjectOfType<T> ( ) where T : Component => Host.Live ( ).OfType<T> ( ).FirstOrDefault ( );
 		// One scene is ever loaded here, so there is no load to survive.
 		public static void DontDestroyOnLoad ( Object o ) { }
 	}
@@ -278,11 +277,13 @@ namespace UnityEngine
 		public static readonly List<GameObject> objects = new List<GameObject> ( );
 		internal static readonly List<(Object obj, float at)> timers = new List<(Object, float)> ( );
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)> ( );
+		// The components of the objects that are active in the hierarchy.
+		internal static IEnumerable<Component> Live ( ) => objects.Where (g => g.activeInHierarchy).SelectMany (g => g.components);
 
 		public static void Frame ( )
 		{
 			Time.time += Time.deltaTime;
-			var live = objects.Where (g => g.activeInHierarchy).SelectMany (g => g.components).ToList ( );
+			var live = Live ( ).ToList ( );
 			foreach ( var b in live.OfType<MonoBehaviour> ( ) )
 				if ( b.on && !b.started )
 				{
