@@ -149,7 +149,7 @@ public class Passenger : MonoBehaviour
 						m_Agent.enabled = false;
 						// The open door position is one unit behind its closed position along the
 						// door's forward axis.
-						m_DoorSlideBackPos = m_Door.localPosition - m_Door.forward;
+						m_DoorSlideBackPos = m_Door.localPosition - m_Door.localRotation * Vector3.forward;
 						m_DoorSlideForwardPos = m_Door.localPosition;
 						// Blocks other passengers from walking to the car until this one is
 						// seated.
@@ -190,7 +190,7 @@ public class Passenger : MonoBehaviour
 					}
 					else if ( m_Animator.GetCurrentAnimatorStateInfo (0).normalizedTime > 0.6f )
 					{
-						if ( Vector3.Distance (m_Door.localPosition, m_DoorSlideBackPos) < 0.1f )
+						if ( Vector3.Distance (m_Door.localPosition, m_DoorSlideBackPos) > 0.1f )
 							m_Door.localPosition = Vector3.MoveTowards (m_Door.localPosition, m_DoorSlideBackPos, Time.deltaTime * 4);
 					}
 					break;
@@ -239,7 +239,7 @@ public class Passenger : MonoBehaviour
 					}
 					else if ( m_Animator.GetCurrentAnimatorStateInfo (0).normalizedTime > 0.5f )
 					{
-						if ( Vector3.Distance (m_Door.localPosition, m_DoorSlideForwardPos) < 0.1f )
+						if ( Vector3.Distance (m_Door.localPosition, m_DoorSlideForwardPos) > 0.1f )
 							m_Door.localPosition = Vector3.MoveTowards (m_Door.localPosition, m_DoorSlideForwardPos, Time.deltaTime * 4);
 
 					}
@@ -252,8 +252,8 @@ public class Passenger : MonoBehaviour
 					{
 						m_Animator.SetFloat ("CarStatus", 5);
 						m_Animator.ForceStateNormalizedTime (0);
-						// Recomputed here because the car may have moved since boarding.
-						m_DoorSlideBackPos = m_Door.localPosition - m_Door.forward;
+						// Recomputed from where the door stands now.
+						m_DoorSlideBackPos = m_Door.localPosition - m_Door.localRotation * Vector3.forward;
 						passengerCarStatus++;
 					}
 					break;
@@ -264,7 +264,7 @@ public class Passenger : MonoBehaviour
 					{
 						m_Animator.SetFloat ("CarStatus", 6);
 						m_Animator.ForceStateNormalizedTime (0);
-						m_DoorSlideBackPos = m_Door.localPosition + m_Door.forward;
+						m_DoorSlideBackPos = m_Door.localPosition + m_Door.localRotation * Vector3.forward;
 						passengerCarStatus++;
 					}
 					else if ( m_Animator.GetCurrentAnimatorStateInfo (0).normalizedTime > 0.3f )
@@ -274,7 +274,7 @@ public class Passenger : MonoBehaviour
 					}
 					else if ( m_Animator.GetCurrentAnimatorStateInfo (0).normalizedTime > 0.1f )
 					{
-						if ( Vector3.Distance (m_Door.localPosition, m_DoorSlideBackPos) < 0.1f )
+						if ( Vector3.Distance (m_Door.localPosition, m_DoorSlideBackPos) > 0.1f )
 						{
 							m_Door.localPosition = Vector3.MoveTowards (m_Door.localPosition, m_DoorSlideBackPos, Time.deltaTime * 4);
 						}
@@ -302,7 +302,7 @@ public class Passenger : MonoBehaviour
 					}
 					else if ( m_Animator.GetCurrentAnimatorStateInfo (0).normalizedTime > 0.2f )
 					{
-						if ( Vector3.Distance (m_Door.localPosition, m_DoorSlideForwardPos) < 0.1f )
+						if ( Vector3.Distance (m_Door.localPosition, m_DoorSlideForwardPos) > 0.1f )
 						{
 							m_Door.localPosition = Vector3.MoveTowards (m_Door.localPosition, m_DoorSlideForwardPos, Time.deltaTime * 4);
 						}

@@ -25,6 +25,7 @@ public class JobTests
 	static float Pref ( string key ) => PlayerPrefs.GetFloat (key);
 	static bool Active ( string name ) => Scene.Find (name).activeSelf;
 	static string Text ( string name ) => Scene.Find (name).GetComponent<Text> ( ).text;
+	static Vector3 Door => Scene.Find ("Door").transform.localPosition;
 	static Passenger Rider => UnityEngine.Object.FindObjectOfType<Passenger> ( );
 
 	[Fact]
@@ -203,15 +204,23 @@ public class JobTests
 		Play ("", "wait 6");
 		Assert.Equal (PlayerCarStatus.Sit, Rider.passengerCarStatus);
 		Assert.True (GameControl.canOpenDoor);
+		Assert.Equal (-1, Door.z, 0.1);
 		Assert.Empty (Social.achievements);
 		More ("Car.velocity 0,0,8", "wait 1", "Car.velocity 0,0,0");
 		Assert.Equal (8, Rider.transform.position.z, 1);
-		More ("Passenger.getOut true", "wait 3");
+		More ("Passenger.getOut true", "wait 1");
+		Assert.True (Door.z < -1.5);
+		More ("wait 2");
+		Assert.True (Door.z > -1);
 		Assert.Equal (PlayerCarStatus.Idle, Rider.passengerCarStatus);
 		Assert.Null (Rider.transform.parent);
 		Assert.True (Social.achievements.ContainsKey ("YOUR_ACHIEVEMENT_ID_FIRST_MISSION"));
 		More ("wait 10");
 		Assert.Null (Scene.Find ("Passenger"));
+
+		// The door opens along its own axis, whichever way the car faces.
+		Play ("", "Car.Rotate 0,180,0", "Passenger.SetDestination -1.5,0,0", "wait 6");
+		Assert.Equal (-1, Door.z, 0.1);
 	}
 
 	[Fact]
