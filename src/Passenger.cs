@@ -41,7 +41,7 @@ public class Passenger : MonoBehaviour
 
 		// Starts with ragdoll bodies kinematic and their colliders off so the animated character
 		// drives the body.
-		DisableRagdoll (false);
+		EnableRagdoll (false);
 	}
 
 	public void SetDestination ( Vector3 destination )
@@ -88,10 +88,10 @@ public class Passenger : MonoBehaviour
 			m_Character.Move (Vector3.zero, false, false);
 	}
 	/// <summary>
-	/// Despite the name, true enables the ragdoll: child rigidbodies become non-kinematic and their
-	/// colliders are enabled.
+	/// True enables the ragdoll: child rigidbodies become non-kinematic and their colliders are
+	/// enabled.
 	/// </summary>
-	void DisableRagdoll ( bool active )
+	void EnableRagdoll ( bool active )
 	{
 		Component [ ] Body_RB = playerRoot.GetComponentsInChildren (typeof(Rigidbody));
 		Component [ ] Body_Col = playerRoot.GetComponentsInChildren (typeof(Collider));
@@ -117,7 +117,7 @@ public class Passenger : MonoBehaviour
 				transform.GetComponent<Animator> ( ).enabled = false;
 				Destroy (m_Agent);
 				GetComponent<ThirdPersonCharacter> ( ).enabled = false;
-				DisableRagdoll (true);
+				EnableRagdoll (true);
 				// Throws if deathSoundClips is empty, since Range(0, 0) returns 0.
 				GetComponent<AudioSource> ( ).clip = deathSoundClips [ UnityEngine.Random.Range (0, deathSoundClips.Length) ];
 				GetComponent<AudioSource> ( ).Play ( );
